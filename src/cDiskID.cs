@@ -1,0 +1,23 @@
+namespace TaltaVel
+{
+    using System;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// The disk object that Module1.dz builds in the 780-byte block from Module1.@new.
+    /// </summary>
+    [StructLayout(LayoutKind.Explicit, Size = 780)]
+    public struct cDiskID
+    {
+        /// <summary>
+        /// Non-zero when the last detection found at least one disk.
+        /// </summary>
+        [FieldOffset(4)]
+        public byte found;
+        /// <summary>
+        /// GCHandle of the disk table (a List of rows), owned by this object until Module1.ea.
+        /// </summary>
+        [FieldOffset(8)]
+        public IntPtr disks;
+    }
+}
