@@ -20,12 +20,12 @@ namespace TaltaVel
                         this.diskId = null;
                     }
                     else {
-                        this.diskId = Module1.dz(allocated);
+                        this.diskId = Module1.construct(allocated);
                     }
                     constructed = true;
                 }
                 finally {
-                    // If dz throws, constructed stays false and the raw 780-byte block is freed
+                    // If construct throws, constructed stays false and the raw 780-byte block is freed
                     // here instead of leaking.
                     if (!constructed) {
                         Module1.delete((void*)allocated);
@@ -63,8 +63,8 @@ namespace TaltaVel
             cDiskID* disk = this.diskId;
             if (disk != null)
             {
-                // ea runs before delete, while the disk object is still allocated.
-                Module1.ea(disk);
+                // destruct runs before delete, while the disk object is still allocated.
+                Module1.destruct(disk);
                 Module1.delete((void*)disk);
             }
         }

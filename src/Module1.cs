@@ -18,14 +18,14 @@ namespace TaltaVel
         {
             Marshal.FreeHGlobal((IntPtr)block);
         }
-        public static cDiskID* dz(cDiskID* disk)
+        public static cDiskID* construct(cDiskID* disk)
         {
             *disk = new cDiskID();
             disk->disks = GCHandle.ToIntPtr(GCHandle.Alloc(new List<string[]>()));
             Module1.detect(disk);
             return disk;
         }
-        public static void ea(cDiskID* disk)
+        public static void destruct(cDiskID* disk)
         {
             GCHandle.FromIntPtr(disk->disks).Free();
             disk->disks = IntPtr.Zero;
