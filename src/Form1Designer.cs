@@ -9,7 +9,7 @@ namespace TaltaVel
 	{
 		public unsafe Form1()
 		{
-			bool flag = false;
+			bool completed = false;
 			try
 			{
 				InitializeComponent();
@@ -36,18 +36,18 @@ namespace TaltaVel
 				if (*((byte*)this.diskId + 4) == 0)
 				{
 					MessageBox.Show("Application error", "DaltaTor Registration", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-					flag = true;
+					completed = true;
 				}
 				else {
 				    this.RefreshContext();
-				    flag = true;
+				    completed = true;
 				}
 			}
 			finally
 			{
-				// flag is set only once construction finishes, so the form is disposed here only
+				// completed is set only once construction finishes, so the form is disposed here only
 				// when the constructor throws.
-				if (!flag)
+				if (!completed)
 				{
 					base.Dispose(true);
 				}
