@@ -13,7 +13,7 @@ namespace TaltaVel
 			try
 			{
 				InitializeComponent();
-                cDiskID* allocated = (cDiskID*)(Module1.@new(780));
+                cDiskID* allocated = (cDiskID*)Module1.@new(sizeof(cDiskID));
                 bool constructed = false;
                 try {
                     if (allocated == null) {
@@ -25,15 +25,15 @@ namespace TaltaVel
                     constructed = true;
                 }
                 finally {
-                    // If construct throws, constructed stays false and the raw 780-byte block is freed
+                    // If construct throws, constructed stays false and the raw block is freed
                     // here instead of leaking.
                     if (!constructed) {
-                        Module1.delete((void*)allocated);
+                        Module1.delete(allocated);
                     }
                 }
-				// A zero byte at offset 4 of the disk object means disk detection failed, so a
+				// found is zero when disk detection failed, so a
 				// warning is shown and the disk list is left empty.
-				if (*((byte*)this.diskId + 4) == 0)
+				if (this.diskId->found == 0)
 				{
 					MessageBox.Show("Application error", "DaltaTor Registration", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					completed = true;
@@ -65,7 +65,7 @@ namespace TaltaVel
             {
                 // destruct runs before delete, while the disk object is still allocated.
                 Module1.destruct(disk);
-                Module1.delete((void*)disk);
+                Module1.delete(disk);
             }
         }
         protected override void Dispose(bool disposing)
