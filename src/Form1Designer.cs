@@ -166,13 +166,7 @@ namespace TaltaVel
 			SET_KEYFILE.UseVisualStyleBackColor = true;
 			SET_KEYFILE.Click += new EventHandler(this.SET_KEYFILE_click);
 			ID_LISTVIEW.CheckBoxes = true;
-			ColumnHeader[] columns = new ColumnHeader[5];
-			columns[0] = this.columnHeader1;
-			columns[1] = this.columnHeader2;
-			columns[2] = this.columnHeader3;
-			columns[3] = this.columnHeader4;
-			columns[4] = this.columnHeader5;
-			ID_LISTVIEW.Columns.AddRange(columns);
+			ID_LISTVIEW.Columns.AddRange(new ColumnHeader[] { this.columnHeader1, this.columnHeader2, this.columnHeader3, this.columnHeader4, this.columnHeader5 });
 			ID_LISTVIEW.ContextMenuStrip = this.contextMenuStrip1;
 			ID_LISTVIEW.FullRowSelect = true;
 			ID_LISTVIEW.GridLines = true;
@@ -198,9 +192,7 @@ namespace TaltaVel
 			columnHeader4.Width = 45;
 			columnHeader5.Text = "Serial";
 			columnHeader5.Width = 150;
-			ToolStripItem[] menuItems = new ToolStripItem[1];
-			menuItems[0] = this.IDB_REFRESH;
-			contextMenuStrip1.Items.AddRange(menuItems);
+			contextMenuStrip1.Items.AddRange(new ToolStripItem[] { this.IDB_REFRESH });
 			contextMenuStrip1.Name = "contextMenuStrip1";
 			contextMenuStrip1.Size = new System.Drawing.Size(119, 26);
 			IDB_REFRESH.Name = "IDB_REFRESH";
